@@ -28,8 +28,8 @@ namespace Findtrc
                 return;
             }
 
-            Findtrc obj = new Findtrc(trcFile);
-            obj.Find(findStr, ignoreCase);
+            Findtrc findtrc = new Findtrc(trcFile);
+            findtrc.Find(findStr, ignoreCase);
         }
 
         private static void DisplayUsage()
