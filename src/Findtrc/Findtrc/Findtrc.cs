@@ -48,8 +48,7 @@ namespace Findtrc
                     }
                     else
                     {
-                        Match m = Regex.Match(val.ToString(), Regex.Escape(strFind), RegexOptions.IgnoreCase);
-                        isFind = m.Success;
+                        isFind = Regex.IsMatch(val.ToString(), Regex.Escape(strFind), RegexOptions.IgnoreCase);
                     }
 
                     if (isFind)
